@@ -681,15 +681,15 @@ namespace CertificateManager
 
       // Get certificate output location
       string certificateOutputLocation=null;
-      // Ensures exactly one trailing backslash so file names can be appended directly: "C:\Keys"
-      // becomes "C:\Keys\", while "C:\" stays as is.
-      if (OutPutLocationTxt.Text.EndsWith("\\"))
+      // Ensures exactly one trailing directory separator so file names can be appended directly:
+      // "C:\Keys" becomes "C:\Keys\", while "C:\" stays as is.
+      if (OutPutLocationTxt.Text.EndsWith(Path.DirectorySeparatorChar.ToString()))
       {
         certificateOutputLocation = OutPutLocationTxt.Text;
       }
       else
       {
-        certificateOutputLocation = OutPutLocationTxt.Text + "\\";
+        certificateOutputLocation = OutPutLocationTxt.Text + Path.DirectorySeparatorChar;
       }
 
       // Store cert info in objects
@@ -726,11 +726,11 @@ namespace CertificateManager
 
       // Create key file
       string exeLocation = GetType().Assembly.Location;
-      // Everything up to the last backslash of the assembly path is the program folder;
-      // openssl.exe and pvk.exe are expected relative to it.
-      string exeFolder = exeLocation.Substring(0,exeLocation.LastIndexOf("\\"));
+      // The folder of the assembly is the program folder; openssl.exe and pvk.exe are expected
+      // relative to it.
+      string exeFolder = Path.GetDirectoryName(exeLocation);
       string openSSLPath = null;
-      openSSLPath = exeFolder + @"\OpenSSL\openssl.exe";
+      openSSLPath = Path.Combine(exeFolder, "OpenSSL", "openssl.exe");
       
       Process p = new Process();
       p.StartInfo.FileName = openSSLPath;
@@ -785,7 +785,7 @@ namespace CertificateManager
       try 
       { 
         Process p2 = new Process();
-        p2.StartInfo.FileName = exeFolder + @"\pvk.exe";
+        p2.StartInfo.FileName = Path.Combine(exeFolder, "pvk.exe");
           
         // Unlike the openssl steps, this tool runs with a visible window and no passphrase is
         // passed in, so the user types passwords into it directly; hence the warning message just
@@ -847,9 +847,9 @@ namespace CertificateManager
     }
     private void CancelBtn_Click(object sender, System.EventArgs e)
     {
-      // The wizard is only hidden, not closed, and a new MainForm is created each time.
+      // The wizard is only hidden, not closed, and a new Main is created each time.
       Visible = false;
-      MainForm mainForm = new MainForm();
+      Main mainForm = new Main();
       mainForm.Visible = true;
     }
     
@@ -872,7 +872,7 @@ namespace CertificateManager
     private void CloseMenuItem_Click(object sender, System.EventArgs e)
     {
       Hide();
-      MainForm mFrm=new MainForm();
+      Main mFrm=new Main();
       mFrm.Visible=true;
     }
 

@@ -21,8 +21,8 @@ namespace CertificateManager
             this.txtBack = new System.Windows.Forms.Button();
             this.btnNext = new System.Windows.Forms.Button();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.certificateStatus = new CertificateManager.commission.CertificateStatus();
-            this.certificatePanelName = new CertificateManager.CertificatePanelName();
+            this.certificateStatus = new global::CertificateManager.commission.CertificateStatus();
+            this.certificatePanelName = new global::CertificateManager.CertificatePanelName();
             this.menuStip = new System.Windows.Forms.MenuStrip();
             this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -197,7 +197,7 @@ namespace CertificateManager
         private System.Windows.Forms.Button btnNext;
         private System.Windows.Forms.Panel panel1;
         private CertificatePanelName certificatePanelName;
-        private CertificateManager.commission.CertificateStatus certificateStatus;
+        private global::CertificateManager.commission.CertificateStatus certificateStatus;
         private System.Windows.Forms.MenuStrip menuStip;
         private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem settingsToolStripMenuItem;

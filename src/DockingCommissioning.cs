@@ -604,7 +604,7 @@ namespace CertificateManager
 
                             if (uResult.Result.Contains("DONE"))
                             {
-                                success = CertificateManager.Confirmation.ConfirmationBatch.Confirmed(ssh);
+                                success = global::CertificateManager.Confirmation.ConfirmationBatch.Confirmed(ssh);
                             }
                             
                             ssh.Disconnect();
