@@ -17,7 +17,6 @@ namespace CERTCLILib
 
         private CertificateAuthority authority;
         private int requestId;
-        private int disposition;
         private string dispositionMessage = string.Empty;
         private int lastStatus;
 
@@ -37,7 +36,7 @@ namespace CERTCLILib
             {
                 request = new byte[0];
             }
-            disposition = authority.Submit(request, strAttributes, out requestId, out dispositionMessage);
+            int disposition = authority.Submit(request, strAttributes, out requestId, out dispositionMessage);
             lastStatus = disposition == CertificateAuthority.CR_DISP_DENIED ? E_FAIL : 0;
             return disposition;
         }
@@ -48,7 +47,7 @@ namespace CERTCLILib
         public virtual int RetrievePending(int RequestId, string strConfig)
         {
             authority = CertificateAuthority.FromConfig(strConfig);
-            disposition = authority.Retrieve(RequestId, out dispositionMessage);
+            int disposition = authority.Retrieve(RequestId, out dispositionMessage);
             requestId = RequestId;
             lastStatus = disposition == CertificateAuthority.CR_DISP_DENIED ? E_FAIL : 0;
             return disposition;

@@ -140,36 +140,22 @@ namespace CERTCLILib
         }
 
         /// <summary>
-        /// Takes the next request id, kept in the file lastid; the file is held exclusively while
-        /// it is read and written, so two requests never share an id.
+        /// Takes the next request id, kept in the file lastid, which is held exclusively while it
+        /// is read and written.
         /// </summary>
         private int NextRequestId()
         {
             string path = Path.Combine(folder, "lastid");
-            for (int attempt = 0; ; attempt++)
+            using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
             {
-                try
-                {
-                    using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
-                    {
-                        StreamReader reader = new StreamReader(stream);
-                        string text = reader.ReadToEnd().Trim();
-                        int id = (text.Length == 0 ? 0 : int.Parse(text)) + 1;
-                        stream.SetLength(0);
-                        StreamWriter writer = new StreamWriter(stream);
-                        writer.Write(id);
-                        writer.Flush();
-                        return id;
-                    }
-                }
-                catch (IOException)
-                {
-                    if (attempt > 50)
-                    {
-                        throw;
-                    }
-                    System.Threading.Thread.Sleep(100);
-                }
+                StreamReader reader = new StreamReader(stream);
+                string text = reader.ReadToEnd().Trim();
+                int id = (text.Length == 0 ? 0 : int.Parse(text)) + 1;
+                stream.SetLength(0);
+                StreamWriter writer = new StreamWriter(stream);
+                writer.Write(id);
+                writer.Flush();
+                return id;
             }
         }
 
