@@ -122,7 +122,8 @@ namespace CertificateManager
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            RequestDetail r = (RequestDetail)e.Result;
+            // A worker that threw has no result; its failure is shown as a general fault.
+            RequestDetail r = e.Error == null ? (RequestDetail)e.Result : new RequestDetail { IssueStatus = RequestDetail.eIssueStatus.GENERAL_FAULT };
             
             // Only final statuses have messages. Statuses such as CA_ISSUED or CA_ACCEPTED_PENDING
             // leave the previous progress text on screen, but the buttons are still re-enabled.
@@ -478,19 +479,19 @@ namespace CertificateManager
                         Worker.ReportProgress(40, request);
 
                         // Polls every 5 seconds until the CA reports the request as issued. The
-                        // loop exits early only on CA_ISSUE_FAILED. CheckRequest sets
-                        // CA_SERVER_CONNECT_FAIL when it throws, and that status does not stop the
-                        // loop, so a CA that stays unreachable keeps the worker polling. The loop
-                        // also never checks CancellationPending.
+                        // loop exits early on CA_ISSUE_FAILED, and on CA_SERVER_CONNECT_FAIL, which
+                        // CheckRequest sets when it throws. The loop never checks
+                        // CancellationPending.
                         while (request.IssueStatus != RequestDetail.eIssueStatus.CA_ISSUED)
                         {
                             System.Threading.Thread.Sleep(5000);
                             CheckRequest(request);
-                            if (request.IssueStatus == RequestDetail.eIssueStatus.CA_ISSUE_FAILED)
+                            if (request.IssueStatus == RequestDetail.eIssueStatus.CA_ISSUE_FAILED
+                                || request.IssueStatus == RequestDetail.eIssueStatus.CA_SERVER_CONNECT_FAIL)
                             {
                                 if (log.IsDebugEnabled)
                                 {
-                                    log.Debug("CheckRequest returned CA_ISSUE_FAILED.");
+                                    log.Debug("CheckRequest returned " + request.IssueStatus + ".");
                                 }
                                 e.Result = request;
                                 return;

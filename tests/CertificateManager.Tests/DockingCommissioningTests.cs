@@ -32,13 +32,23 @@ namespace CertificateManager.Tests
         /// <summary>
         /// Types the common name and presses Next, then waits for the worker to finish.
         /// </summary>
-        private static void Commission(DockingCommissioning window, string commonName)
+        private static void Commission(DockingCommissioning window, string commonName, Action whileRunning = null)
         {
             CertificatePanelName panel = Ui.Get<CertificatePanelName>(window, "certificatePanelName");
             Ui.Get<TextBox>(panel, "txtCommonName").Text = commonName;
             Button next = Ui.Get<Button>(window, "btnNext");
             next.PerformClick();
+            whileRunning?.Invoke();
             Assert.True(Ui.WaitUntil(() => next.Enabled && next.Text == "Next", 120), "the commissioning did not finish");
+        }
+
+        /// <summary>
+        /// Opens the window with the stand-ins' settings file as changed by edit.
+        /// </summary>
+        private static DockingCommissioning OpenWith(WorkingFolder folder, Func<string, string> edit)
+        {
+            File.WriteAllText(folder.File("Settings.xml"), edit(File.ReadAllText(DockSettings)));
+            return Open();
         }
 
         [Fact]
@@ -99,6 +109,34 @@ namespace CertificateManager.Tests
                     Ui.Get<Button>(window, "txtBack").PerformClick();
                     Assert.True(Ui.Get<CertificatePanelName>(window, "certificatePanelName").Visible);
                 }
+            }
+        }
+
+        [Fact]
+        public void ASettingsFileWithoutTheDocksAddressEndsInAFailure()
+        {
+            using (WorkingFolder folder = new WorkingFolder())
+            using (DockingCommissioning window = OpenWith(folder, settings => settings.Replace("<DockIp>127.0.0.1</DockIp>", string.Empty)))
+            {
+                Commission(window, "dock-no-address");
+                Assert.StartsWith("Commissioning failed.", Status(window));
+            }
+        }
+
+        [Fact]
+        public void APendingRequestThatTheCaCanNoLongerFindEndsTheRun()
+        {
+            // With no template among the attributes the stand-in CA keeps the request pending.
+            using (WorkingFolder folder = new WorkingFolder())
+            using (DockingCommissioning window = OpenWith(folder, settings => settings.Replace("CertificateTemplate:Capi-Smartlock-DockSt-Computer", "SAN:dns=dock.example")))
+            {
+                string authority = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "CertSrv", "StandInCA");
+                Commission(window, "dock-lost-request", () =>
+                {
+                    Assert.True(Ui.WaitUntil(() => Status(window) == "Waiting to be issued"));
+                    File.Delete(Path.Combine(authority, "requests", File.ReadAllText(Path.Combine(authority, "lastid")).Trim() + ".csr"));
+                });
+                Assert.Contains("Could not connect to Certificate Authority.", Status(window));
             }
         }
 
