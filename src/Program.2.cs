@@ -120,11 +120,11 @@ namespace CertificateManager
                     returName = cert.Subject.ToString();
                     break;
                 }
-                else {
-                    // An error is logged for every certificate examined before a match, so one
-                    // lookup can add many entries.
-                    errorList.Add(new ErrorDTO() { source = "Get Certificate Name From Hash", message = certificateHash });
-                }
+            }
+            // One error entry when no certificate matches.
+            if (returName == "")
+            {
+                errorList.Add(new ErrorDTO() { source = "Get Certificate Name From Hash", message = certificateHash });
             }
             store.Close();
             return returName;
@@ -249,9 +249,10 @@ namespace CertificateManager
             {
                 if (!string.IsNullOrEmpty(e.Data))
                 {
-                    // A second stderr line for the same port makes Add throw on the duplicate key.
-                    deletionFailureDetails.Add(port, e.Data);
-                    errorList.Add(new ErrorDTO() { message = "DeleteCertificateIfExists", source = "port : " + port.ToString() });
+                    // Every stderr line is kept; later lines for the port are added to its entry.
+                    string earlier;
+                    deletionFailureDetails[port] = deletionFailureDetails.TryGetValue(port, out earlier) ? earlier + Environment.NewLine + e.Data : e.Data;
+                    errorList.Add(new ErrorDTO() { source = "DeleteCertificateIfExists", message = "port : " + port.ToString() });
 
                 }
             };

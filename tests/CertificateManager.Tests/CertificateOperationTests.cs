@@ -53,7 +53,7 @@ namespace CertificateManager.Tests
             foreach (int port in Ports)
             {
                 string output;
-                Ui.Run("netsh", "http delete sslcert ipport=0.0.0.0:" + port, out output);
+                Ui.Run(Path.Combine(Ui.DataFolder, "netsh", "netsh"), "http delete sslcert ipport=0.0.0.0:" + port, out output);
             }
             Environment.SetEnvironmentVariable("PATH", path);
             folder.Dispose();
@@ -83,7 +83,7 @@ namespace CertificateManager.Tests
         }
 
         [Fact]
-        public void AnExpiredCertificateTouchesNoPortAndAnInvalidApplicationIdIsRecorded()
+        public void AnExpiredCertificateTouchesNoPortAndAnInvalidApplicationIdOrAFailedDeletionIsRecorded()
         {
             string thumbprint = AddCertificate();
             CertificateOperation operation = new CertificateOperation();
@@ -97,6 +97,12 @@ namespace CertificateManager.Tests
             operation.PerformOperations(certificate, "not an application id", Ports[3]);
             Assert.Contains(operation.GetErrorList(), e => e.message == "Invalid application id or certificate thumbprint");
             Assert.False(operation.IsPortUsedInAnyCertificate(Ports[3]));
+
+            // Without netsh, cmd.exe writes two error lines for the deletion; both are recorded.
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Ui.DataFolder, "cmd") + Path.PathSeparator + path);
+            Assert.True(operation.PerformOperations(certificate, AppId, Ports[3]));
+            Assert.Contains(operation.GetErrorList(), e => e.source == "Bind Certificate"
+                && e.message.Contains("'netsh' is not recognized") && e.message.Contains("operable program or batch file."));
         }
     }
 }
