@@ -75,8 +75,9 @@ namespace CertificateManager
             Int32 requestDisposition;
             String strRequestStatus;
 
-            // Passed to Submit as its attributes argument.
-            string certTemplateName = "X509v3 Key Usage:Digital Signature";
+            // The configured attributes, which name the certificate template; passed to Submit as
+            // its attributes argument.
+            string certTemplateName = Configuration.Instance.CertificateAttributes;
 
             lblInfo.Text = "Submitting request...";
             try
@@ -208,11 +209,11 @@ namespace CertificateManager
             objCSPInfos.AddAvailableCsps();
 
             CX509PrivateKey objPrivateKey = new CX509PrivateKeyClass();
-            objPrivateKey.ProviderName = "Microsoft Base Cryptographic Provider v1.0";
+            objPrivateKey.ProviderName = "Microsoft Enhanced RSA and AES Cryptographic Provider";
             objPrivateKey.MachineContext = false;
-            objPrivateKey.Length = 1024;
+            objPrivateKey.Length = 2048;
             objPrivateKey.KeySpec = X509KeySpec.XCN_AT_SIGNATURE;
-            objPrivateKey.ExportPolicy = X509PrivateKeyExportFlags.XCN_NCRYPT_ALLOW_PLAINTEXT_EXPORT_FLAG;
+            objPrivateKey.ExportPolicy = X509PrivateKeyExportFlags.XCN_NCRYPT_ALLOW_EXPORT_FLAG;
             objPrivateKey.CspInformations = objCSPInfos;
             // Create must run after every key property above is set, because the key container is
             // made with those values.
@@ -283,7 +284,7 @@ namespace CertificateManager
 
             CX509Enrollment objEnroll = new CX509EnrollmentClass();
 
-            objEnroll.Initialize(X509CertificateEnrollmentContext.ContextUser);
+            objEnroll.InitializeFromRequest(objPKCS10);
 
             objEnroll.CertificateFriendlyName = "cheese";
 

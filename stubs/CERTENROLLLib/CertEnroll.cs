@@ -22,7 +22,7 @@ namespace CERTENROLLLib
 
     public enum X509PrivateKeyExportFlags
     {
-        XCN_NCRYPT_ALLOW_PLAINTEXT_EXPORT_FLAG = 2
+        XCN_NCRYPT_ALLOW_EXPORT_FLAG = 1
     }
 
     public enum ObjectIdGroupId
@@ -289,13 +289,11 @@ namespace CERTENROLLLib
     }
 
     /// <summary>
-    /// Enrollment of a request with the certificate authority. Initialize makes a default
-    /// request with a new key; CreateRequest encodes it; Enroll submits it to the CA of this
-    /// machine.
+    /// Enrollment of a request with the certificate authority. InitializeFromRequest takes the
+    /// request; CreateRequest encodes it; Enroll submits it to the CA of this machine.
     /// </summary>
     public class CX509Enrollment
     {
-        private const int DEFAULT_KEY_LENGTH = 2048;
         private const int CR_IN_BASE64 = 0x1;
         private const int CR_DISP_ISSUED = 0x3;
         private const int CR_DISP_UNDER_SUBMISSION = 0x5;
@@ -304,13 +302,9 @@ namespace CERTENROLLLib
 
         public virtual string CertificateFriendlyName { get; set; }
 
-        public virtual void Initialize(X509CertificateEnrollmentContext Context)
+        public virtual void InitializeFromRequest(CX509CertificateRequestPkcs10 pRequest)
         {
-            CX509PrivateKey key = new CX509PrivateKeyClass();
-            key.Length = DEFAULT_KEY_LENGTH;
-            key.Create();
-            request = new CX509CertificateRequestPkcs10Class();
-            request.InitializeFromPrivateKey(Context, key, string.Empty);
+            request = pRequest;
         }
 
         public virtual string CreateRequest(EncodingType Encoding)
