@@ -644,10 +644,9 @@ namespace CertificateManager
       }
       else
       {
-        // Reached only when "@" or "." is missing; the inner check then always fails, so any
-        // address that lacks either character is rejected. Addresses containing both pass with no
-        // further check.
-        if (EmailAddressTxt.Text.IndexOf("@")==-1 || EmailAddressTxt.Text.IndexOf(".")==-1)
+        // Reached when "@" is missing or no "." follows it; the inner check then fails, so such an
+        // address is rejected. Other addresses pass with no further check.
+        if (EmailAddressTxt.Text.IndexOf("@")==-1 || EmailAddressTxt.Text.LastIndexOf(".") < EmailAddressTxt.Text.IndexOf("@"))
         {
           try
           {
@@ -708,7 +707,7 @@ namespace CertificateManager
       // the console, which has no window and a closed stdin. Each field is written verbatim, so a
       // value holding a newline would start a new line in the config.
       sw.Write("[ req ]\n" +
-        "\tdefault_bits = 1024\n" +
+        "\tdefault_bits = 2048\n" +
         "\tdefault_keyfile = " + certPVK.PrivateKeyName + ".pem\n" + 
         "\tdistinguished_name = req_distinguished_name\n" + 
         "\tattributes = req_attributes\n" +
@@ -735,9 +734,9 @@ namespace CertificateManager
       Process p = new Process();
       p.StartInfo.FileName = openSSLPath;
       // The passphrase reaches openssl through the PEM_PASSPHRASE environment variable set below,
-      // not the command line, so it never appears in the argument list; genrsa writes a 1024-bit
+      // not the command line, so it never appears in the argument list; genrsa writes a 2048-bit
       // key encrypted with triple DES into the output folder.
-      p.StartInfo.Arguments = "genrsa -des3 -passout env:PEM_PASSPHRASE -out \"" + certificateOutputLocation + certPVK.PrivateKeyName + ".pem\" 1024";
+      p.StartInfo.Arguments = "genrsa -des3 -passout env:PEM_PASSPHRASE -out \"" + certificateOutputLocation + certPVK.PrivateKeyName + ".pem\" 2048";
       p.StartInfo.CreateNoWindow = true;
       p.StartInfo.UseShellExecute = false;
       p.StartInfo.EnvironmentVariables["PEM_PASSPHRASE"] = certPVK.Passphrase;
@@ -835,9 +834,6 @@ namespace CertificateManager
         MessageBox.Show("Output location Access denied!","Certificate Manager",MessageBoxButtons.OK,MessageBoxIcon.Error);
         BackBtn_Click(sender, e);
         OutPutLocationTxt.Focus();
-        // The dialog and the return to the first page happen first; the exception is then rethrown
-        // to the caller of the click handler.
-        throw new System.InvalidOperationException();
       }
       catch(Exception ex)
       {

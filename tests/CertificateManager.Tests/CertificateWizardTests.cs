@@ -66,6 +66,8 @@ namespace CertificateManager.Tests
                 string output;
                 Assert.Equal(0, Ui.Run("openssl", "req -verify -noout -subject -nameopt compat -in Wizard.csr", out output));
                 Assert.Contains("/C=GB/ST=Kent/L=Dover/O=Example Docks/OU=Servers/CN=server.example", output);
+                Assert.Equal(0, Ui.Run("openssl", "rsa -noout -text -passin pass:secret1 -in Wizard.pem", out output));
+                Assert.Contains("(2048 bit", output);
             }
         }
 
