@@ -26,12 +26,12 @@ namespace CertificateManager
             try
             {
                 // Opened in append mode, so each success adds one line, such as
-                // 42,'name','subject','status','2024-01-31 09:05:00'. The values are only wrapped
-                // in quotes and not escaped, so a quote or comma inside a subject shifts the
-                // columns for readers.
+                // 42,"name","subject","status","2024-01-31 09:05:00". The values are wrapped in
+                // double quotes, with a quote inside doubled, so a comma inside a subject stays in
+                // its column.
                 using (StreamWriter writer = new StreamWriter(filePath, true))
                 {
-                    var fileLine = string.Format("{0},'{1}','{2}','{3}','{4}'", request.RequestId, request.CommonName, request.FormatSubject(), request.IssueStatus, now);
+                    var fileLine = string.Format("{0},\"{1}\",\"{2}\",\"{3}\",\"{4}\"", request.RequestId, request.CommonName.Replace("\"", "\"\""), request.FormatSubject().Replace("\"", "\"\""), request.IssueStatus, now);
                     Console.WriteLine(fileLine);
                     writer.WriteLine(fileLine);
                 }

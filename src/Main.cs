@@ -44,8 +44,8 @@ namespace CertificateManager
         }
 
         /// <summary>
-        /// Unhooks the handler before removing the sender, so a screen that is added again is not
-        /// subscribed twice. Then shows the menu again.
+        /// Unhooks the handler before removing and disposing the sender, so a screen that is added
+        /// again is not subscribed twice. Then shows the menu again.
         /// </summary>
         private void Main_ControlClosing(object sender, EventArgs e)
         {
@@ -56,6 +56,7 @@ namespace CertificateManager
             if (sender is UserControl)
             {
                 this.Controls.Remove(sender as UserControl);
+                (sender as UserControl).Dispose();
             }
             mi.Visible = true;
         }

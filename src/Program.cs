@@ -18,7 +18,7 @@ namespace CertificateManager
         {
             if (System.IO.File.Exists("log4net.xml"))
             {
-                XmlConfigurator.Configure(new FileStream("log4net.xml", FileMode.Open));
+                XmlConfigurator.Configure(new FileInfo("log4net.xml"));
             }
             else
             {

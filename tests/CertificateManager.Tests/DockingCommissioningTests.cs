@@ -62,7 +62,7 @@ namespace CertificateManager.Tests
 
                 Assert.StartsWith("Commissioning successful.", Status(window));
                 string line = File.ReadAllLines(folder.File("Issued.csv")).Single();
-                Assert.Contains(",'" + name + "','/C=GB/ST=Kent/L=Dover/O=Example Docks/OU=Commissioning/CN=" + name + ".sll.corp.example',", line);
+                Assert.Contains(",\"" + name + "\",\"/C=GB/ST=Kent/L=Dover/O=Example Docks/OU=Commissioning/CN=" + name + ".sll.corp.example\",", line);
                 string requestId = line.Substring(0, line.IndexOf(','));
                 string pki = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "WelriTra", "Certificate Manager", "pki", requestId);
                 foreach (string file in new[] { "request.crt", "issued.crt", "ca.crt", "chain.p7b" })
