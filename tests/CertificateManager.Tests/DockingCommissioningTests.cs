@@ -90,11 +90,10 @@ namespace CertificateManager.Tests
         [Fact]
         public void AWrongDockPasswordFailsToConnectAndAnEmptyNameKeepsTheNamePage()
         {
-            using (WorkingFolder folder = new WorkingFolder(DockSettings))
+            using (WorkingFolder folder = new WorkingFolder())
             {
-                File.WriteAllText(folder.File("Settings.xml"), File.ReadAllText(DockSettings)
-                    .Replace("<DockPassword>dock-stand-in</DockPassword>", "<DockPassword>wrong</DockPassword>"));
-                using (DockingCommissioning window = Open())
+                using (DockingCommissioning window = OpenWith(folder, settings => settings
+                    .Replace("<DockPassword>dock-stand-in</DockPassword>", "<DockPassword>wrong</DockPassword>")))
                 {
                     Button next = Ui.Get<Button>(window, "btnNext");
                     var messages = Ui.Answering(() => next.PerformClick());
