@@ -8,8 +8,8 @@ namespace CertificateManager
     /// </summary>
     public class CertificateDTO
     {
-        public string ceritificateName { get; set; }
-        public DateTime expieryDate { get; set; }
+        public string certificateName { get; set; }
+        public DateTime expiryDate { get; set; }
         public string thumbPrint { get; set; }
     }
 }

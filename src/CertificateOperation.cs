@@ -25,8 +25,8 @@ namespace CertificateManager
                 foreach (var cert in certStore.Certificates)
                 {
                     CertificateDTO certificateDTO = new CertificateDTO();
-                    certificateDTO.ceritificateName = cert.Subject;
-                    certificateDTO.expieryDate = cert.NotAfter;
+                    certificateDTO.certificateName = cert.Subject;
+                    certificateDTO.expiryDate = cert.NotAfter;
                     certificateDTO.thumbPrint = cert.Thumbprint;
                     certificateList.Add(certificateDTO);
                 }
@@ -112,22 +112,22 @@ namespace CertificateManager
             X509Store store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
             store.Open(OpenFlags.ReadOnly);
 
-            string returName = "";
+            string returnName = "";
             foreach (X509Certificate2 cert in store.Certificates)
             {
                 if (cert.GetCertHashString().Equals(certificateHash, StringComparison.OrdinalIgnoreCase))
                 {
-                    returName = cert.Subject.ToString();
+                    returnName = cert.Subject.ToString();
                     break;
                 }
             }
             // One error entry when no certificate matches.
-            if (returName == "")
+            if (returnName == "")
             {
                 errorList.Add(new ErrorDTO() { source = "Get Certificate Name From Hash", message = certificateHash });
             }
             store.Close();
-            return returName;
+            return returnName;
         }
 
         public bool IsPortUsedInAnyCertificate(int port)
@@ -163,9 +163,9 @@ namespace CertificateManager
         public bool PerformOperations(CertificateDTO certificate, string appID, List<int> port)
         {
             // An expired certificate stops everything and returns false before any port changes.
-            if (IsCertificateDateInvalid(certificate.expieryDate))
+            if (IsCertificateDateInvalid(certificate.expiryDate))
             {
-                errorList.Add(new ErrorDTO() { source = "IsCertificateDateInvalid", message = "Certificate Name : " + certificate.ceritificateName + ", Expiery Date : " + certificate.expieryDate.ToString() });
+                errorList.Add(new ErrorDTO() { source = "IsCertificateDateInvalid", message = "Certificate Name : " + certificate.certificateName + ", Expiery Date : " + certificate.expiryDate.ToString() });
                 return false;
             }
             for (int i = 0; i < port.Count; i++)
@@ -198,9 +198,9 @@ namespace CertificateManager
         public bool PerformOperations(CertificateDTO certificate, string appID, int port)
         {
             
-            if (IsCertificateDateInvalid(certificate.expieryDate))
+            if (IsCertificateDateInvalid(certificate.expiryDate))
             {
-                errorList.Add(new ErrorDTO() { source = "IsCertificateDateInvalid", message = "Certificate Name : " + certificate.ceritificateName + ", Expiery Date : " + certificate.expieryDate.ToString() });
+                errorList.Add(new ErrorDTO() { source = "IsCertificateDateInvalid", message = "Certificate Name : " + certificate.certificateName + ", Expiery Date : " + certificate.expiryDate.ToString() });
                 return false;
             }
             if (IsPortUsedInAnyCertificate(port))

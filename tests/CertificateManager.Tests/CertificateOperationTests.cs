@@ -87,7 +87,7 @@ namespace CertificateManager.Tests
         {
             string thumbprint = AddCertificate();
             CertificateOperation operation = new CertificateOperation();
-            CertificateDTO expired = new CertificateDTO { ceritificateName = "CN=expired", expieryDate = DateTime.Now.AddDays(-2), thumbPrint = thumbprint };
+            CertificateDTO expired = new CertificateDTO { certificateName = "CN=expired", expiryDate = DateTime.Now.AddDays(-2), thumbPrint = thumbprint };
 
             Assert.False(operation.PerformOperations(expired, AppId, new List<int> { Ports[2] }));
             Assert.False(operation.IsPortUsedInAnyCertificate(Ports[2]));
