@@ -18,12 +18,12 @@ namespace CertificateManager
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DockingCommissioning));
             this.tableLayoutPanel1 = new System.Windows.Forms.TableLayoutPanel();
             this.tableLayoutPanel2 = new System.Windows.Forms.TableLayoutPanel();
-            this.txtBack = new System.Windows.Forms.Button();
+            this.btnBack = new System.Windows.Forms.Button();
             this.btnNext = new System.Windows.Forms.Button();
             this.panel1 = new System.Windows.Forms.Panel();
             this.certificateStatus = new global::CertificateManager.commission.CertificateStatus();
             this.certificatePanelName = new global::CertificateManager.CertificatePanelName();
-            this.menuStip = new System.Windows.Forms.MenuStrip();
+            this.menuStrip = new System.Windows.Forms.MenuStrip();
             this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -32,7 +32,7 @@ namespace CertificateManager
             this.tableLayoutPanel1.SuspendLayout();
             this.tableLayoutPanel2.SuspendLayout();
             this.panel1.SuspendLayout();
-            this.menuStip.SuspendLayout();
+            this.menuStrip.SuspendLayout();
             this.SuspendLayout();
             // 
             // tableLayoutPanel1
@@ -41,7 +41,7 @@ namespace CertificateManager
             this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
             this.tableLayoutPanel1.Controls.Add(this.tableLayoutPanel2, 0, 3);
             this.tableLayoutPanel1.Controls.Add(this.panel1, 0, 2);
-            this.tableLayoutPanel1.Controls.Add(this.menuStip, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.menuStrip, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.label1, 0, 1);
             this.tableLayoutPanel1.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel1.Location = new System.Drawing.Point(0, 0);
@@ -59,7 +59,7 @@ namespace CertificateManager
             this.tableLayoutPanel2.ColumnCount = 2;
             this.tableLayoutPanel2.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             this.tableLayoutPanel2.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-            this.tableLayoutPanel2.Controls.Add(this.txtBack, 0, 0);
+            this.tableLayoutPanel2.Controls.Add(this.btnBack, 0, 0);
             this.tableLayoutPanel2.Controls.Add(this.btnNext, 1, 0);
             this.tableLayoutPanel2.Dock = System.Windows.Forms.DockStyle.Fill;
             this.tableLayoutPanel2.Location = new System.Drawing.Point(3, 424);
@@ -69,15 +69,15 @@ namespace CertificateManager
             this.tableLayoutPanel2.Size = new System.Drawing.Size(544, 30);
             this.tableLayoutPanel2.TabIndex = 0;
             // 
-            // txtBack
+            // btnBack
             // 
-            this.txtBack.Location = new System.Drawing.Point(3, 3);
-            this.txtBack.Name = "txtBack";
-            this.txtBack.Size = new System.Drawing.Size(120, 24);
-            this.txtBack.TabIndex = 0;
-            this.txtBack.Text = "Back";
-            this.txtBack.UseVisualStyleBackColor = true;
-            this.txtBack.Click += new System.EventHandler(this.txtBack_Click);
+            this.btnBack.Location = new System.Drawing.Point(3, 3);
+            this.btnBack.Name = "btnBack";
+            this.btnBack.Size = new System.Drawing.Size(120, 24);
+            this.btnBack.TabIndex = 0;
+            this.btnBack.Text = "Back";
+            this.btnBack.UseVisualStyleBackColor = true;
+            this.btnBack.Click += new System.EventHandler(this.btnBack_Click);
             // 
             // btnNext
             // 
@@ -117,16 +117,16 @@ namespace CertificateManager
             this.certificatePanelName.Size = new System.Drawing.Size(544, 351);
             this.certificatePanelName.TabIndex = 2;
             // 
-            // menuStip
+            // menuStrip
             // 
-            this.menuStip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.menuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.fileToolStripMenuItem,
             this.aboutToolStripMenuItem});
-            this.menuStip.Location = new System.Drawing.Point(0, 0);
-            this.menuStip.Name = "menuStip";
-            this.menuStip.Size = new System.Drawing.Size(550, 24);
-            this.menuStip.TabIndex = 2;
-            this.menuStip.Text = "menuStrip1";
+            this.menuStrip.Location = new System.Drawing.Point(0, 0);
+            this.menuStrip.Name = "menuStrip";
+            this.menuStrip.Size = new System.Drawing.Size(550, 24);
+            this.menuStrip.TabIndex = 2;
+            this.menuStrip.Text = "menuStrip1";
             // 
             // fileToolStripMenuItem
             // 
@@ -176,7 +176,7 @@ namespace CertificateManager
             this.ClientSize = new System.Drawing.Size(550, 457);
             this.Controls.Add(this.tableLayoutPanel1);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
-            this.MainMenuStrip = this.menuStip;
+            this.MainMenuStrip = this.menuStrip;
             this.Name = "DockingCommissioning";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Certificate Issuer";
@@ -185,20 +185,20 @@ namespace CertificateManager
             this.tableLayoutPanel1.PerformLayout();
             this.tableLayoutPanel2.ResumeLayout(false);
             this.panel1.ResumeLayout(false);
-            this.menuStip.ResumeLayout(false);
-            this.menuStip.PerformLayout();
+            this.menuStrip.ResumeLayout(false);
+            this.menuStrip.PerformLayout();
             this.ResumeLayout(false);
 
         }
 
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel1;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel2;
-        private System.Windows.Forms.Button txtBack;
+        private System.Windows.Forms.Button btnBack;
         private System.Windows.Forms.Button btnNext;
         private System.Windows.Forms.Panel panel1;
         private CertificatePanelName certificatePanelName;
         private global::CertificateManager.commission.CertificateStatus certificateStatus;
-        private System.Windows.Forms.MenuStrip menuStip;
+        private System.Windows.Forms.MenuStrip menuStrip;
         private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem settingsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem exitToolStripMenuItem;

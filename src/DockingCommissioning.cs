@@ -418,7 +418,7 @@ namespace CertificateManager
                     // spaces or shell characters. RSAStrength and DaysValid go in unquoted, so
                     // they must stay single tokens without spaces. The output of generate_csr is
                     // not checked; a failure shows up only as an empty result from retrieve_csr.
-                    Renci.SshNet.SshCommand cResult = ssh.RunCommand(string.Format("generate_csr {0} {1} {2}", ShellQuote(request.FormatSubject()), Configuration.Instance.RSAStrength, Configuration.Instance.DaysValid));
+                    ssh.RunCommand(string.Format("generate_csr {0} {1} {2}", ShellQuote(request.FormatSubject()), Configuration.Instance.RSAStrength, Configuration.Instance.DaysValid));
 
                     Worker.ReportProgress(20, request);
 
@@ -596,7 +596,7 @@ namespace CertificateManager
                             }
                             // The dock has to answer with output containing "DONE" before the
                             // confirmation step runs. Anything else ends as GENERAL_FAULT.
-                            SshCommand uResult = ssh.RunCommand(string.Format("upload_csr"));
+                            SshCommand uResult = ssh.RunCommand("upload_csr");
                             // Sync runs whether or not upload_csr succeeded.
                             ssh.RunCommand("sync");
 
@@ -666,8 +666,8 @@ namespace CertificateManager
 
         private void EnterStateCommonName()
         {
-            txtBack.Enabled = false;
-            txtBack.Visible = false;
+            btnBack.Enabled = false;
+            btnBack.Visible = false;
 
             certificatePanelName.Enabled = true;
             certificatePanelName.Visible = true;
@@ -679,8 +679,8 @@ namespace CertificateManager
 
         private void EnterStateSubmit()
         {
-            txtBack.Enabled = true;
-            txtBack.Visible = true;
+            btnBack.Enabled = true;
+            btnBack.Visible = true;
             certificatePanelName.Enabled = false;
             certificatePanelName.Visible = false;
 
@@ -690,13 +690,13 @@ namespace CertificateManager
 
         private void WorkerStarting()
         {
-            txtBack.Enabled = false;
+            btnBack.Enabled = false;
             btnNext.Enabled = false;
             btnNext.Text = "Please wait...";
         }
         private void WorkerStopped()
         {
-            txtBack.Enabled = true;
+            btnBack.Enabled = true;
             btnNext.Enabled = true;
             btnNext.Text = "Next";
         }
@@ -746,7 +746,7 @@ namespace CertificateManager
             }
         }
 
-        private void txtBack_Click(object sender, EventArgs e)
+        private void btnBack_Click(object sender, EventArgs e)
         {
             switch (CurrentState)
             {

@@ -105,7 +105,7 @@ namespace CertificateManager.Tests
                     Assert.False(File.Exists(folder.File("Issued.csv")));
 
                     // Back returns to the name page.
-                    Ui.Get<Button>(window, "txtBack").PerformClick();
+                    Ui.Get<Button>(window, "btnBack").PerformClick();
                     Assert.True(Ui.Get<CertificatePanelName>(window, "certificatePanelName").Visible);
                 }
             }
