@@ -66,7 +66,7 @@ namespace CertificateManager
 
         #endregion Properties
 
-        #region Singleton pantheon
+        #region Singleton pattern
 
         /// <summary>
         /// Private so callers go through Instance. XmlSerializer can still create instances with it
@@ -76,7 +76,7 @@ namespace CertificateManager
         {
         }
 
-        #endregion Singleton pantheon
+        #endregion Singleton pattern
 
         #region Class methods
 
@@ -209,7 +209,6 @@ namespace CertificateManager
             try
             {
                 string settingsPath = Environment.ExpandEnvironmentVariables(Properties.Settings.Default.SettingsFile);
-                XmlSerializer serializer = new XmlSerializer(typeof (Configuration));
                 using (StreamWriter writer = new StreamWriter(settingsPath))
                 {
                     XmlSerializer xmlSerializer = new XmlSerializer(this.GetType());
