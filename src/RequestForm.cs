@@ -67,7 +67,6 @@ namespace CertificateManager
         private void SubmitRequest(string request)
         {
             //Creating new object instances.
-            CCertConfig objCertConfig = new CCertConfigClass();
             CCertRequest objCertRequest = new CCertRequestClass();
            
             string caConfig;
@@ -133,7 +132,6 @@ namespace CertificateManager
         private void CheckRequest()
         {
             //Creating new object instances.
-            CCertConfig objCertConfig = new CCertConfigClass();
             CCertRequest objCertRequest = new CCertRequestClass();
 
             lblInfo.Text = "Check status of certificate...";
@@ -231,10 +229,8 @@ namespace CertificateManager
             CObjectIds objOIDs = new CObjectIdsClass();
 
             //KeyUsage
-            CX509ExtensionKeyUsage objEkuExt = new CX509ExtensionKeyUsageClass();
-            CObjectIds objOIDs2 = new CObjectIdsClass();
-            CObjectId objOID = new CObjectIdClass();
-            objEkuExt.InitializeEncode(X509KeyUsageFlags.XCN_CERT_KEY_ENCIPHERMENT_KEY_USAGE | X509KeyUsageFlags.XCN_CERT_DIGITAL_SIGNATURE_KEY_USAGE
+            CX509ExtensionKeyUsage objKeyUsageExt = new CX509ExtensionKeyUsageClass();
+            objKeyUsageExt.InitializeEncode(X509KeyUsageFlags.XCN_CERT_KEY_ENCIPHERMENT_KEY_USAGE | X509KeyUsageFlags.XCN_CERT_DIGITAL_SIGNATURE_KEY_USAGE
                 | X509KeyUsageFlags.XCN_CERT_DATA_ENCIPHERMENT_KEY_USAGE | X509KeyUsageFlags.XCN_CERT_NON_REPUDIATION_KEY_USAGE);
 
             CX509ExtensionEnhancedKeyUsage objExtEKU =
@@ -271,7 +267,7 @@ namespace CertificateManager
             //Set the subject.
             objPKCS10.Subject = objDN;
 
-            objPKCS10.X509Extensions.Add((CX509Extension)objEkuExt); //add the key usage.
+            objPKCS10.X509Extensions.Add((CX509Extension)objKeyUsageExt); //add the key usage.
             objPKCS10.X509Extensions.Add((CX509Extension)objExtEKU); //add the EKU.
 
             objPKCS10.HashAlgorithm = objHashAlg;

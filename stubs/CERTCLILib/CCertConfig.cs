@@ -34,11 +34,4 @@ namespace CERTCLILib
             return Environment.MachineName + "\\" + name;
         }
     }
-
-    /// <summary>
-    /// The creatable class behind CCertConfig, as the COM library names it.
-    /// </summary>
-    public class CCertConfigClass : CCertConfig
-    {
-    }
 }
