@@ -505,7 +505,7 @@ namespace CertificateManager
             this.Name = "CertificateManager";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Certificate Manager";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.CertificateManager_Load);
             this.Closed += new System.EventHandler(this.CloseMenuItem_Click);
             this.CertificateInfo.ResumeLayout(false);
             this.CertificateManagerPnl.ResumeLayout(false);
@@ -513,7 +513,7 @@ namespace CertificateManager
 
         }
 
-  private void Form1_Load(object sender, System.EventArgs e)
+  private void CertificateManager_Load(object sender, System.EventArgs e)
   {
     // Defaults the key name to the machine name; it becomes the base name of the .pem, .pvk and
     // .csr files.
@@ -728,8 +728,7 @@ namespace CertificateManager
       // The folder of the assembly is the program folder; openssl.exe and pvk.exe are expected
       // relative to it.
       string exeFolder = Path.GetDirectoryName(exeLocation);
-      string openSSLPath = null;
-      openSSLPath = Path.Combine(exeFolder, "OpenSSL", "openssl.exe");
+      string openSSLPath = Path.Combine(exeFolder, "OpenSSL", "openssl.exe");
       
       Process p = new Process();
       p.StartInfo.FileName = openSSLPath;
